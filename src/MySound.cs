@@ -42,6 +42,7 @@ public class MySound : MonoBehaviour
         // The click sound plays only when sound is switched on, because MyPlaySound checks the new
         // state. A null overrideSprite restores the Image's own sprite.
         mySoundIsOn = !mySoundIsOn;
+        PlayerPrefsX.SetBool("Sound", mySoundIsOn);
         if (mySoundIsOn)
         {
             MyPlaySound(myAudioButton);
