@@ -221,7 +221,7 @@ public class MySmoothMove : MonoBehaviour
 
       // Each swing completes before the next starts, and the swings share myIsMoving with the
       // other moves.
-      yield return Timing.WaitUntilDone(Timing.RunCoroutine(_MyPingPongLocation(origin, origin + (shakeLocation), (actualTime), () =>
+      yield return Timing.WaitUntilDone(myCoroutine_Move = Timing.RunCoroutine(_MyPingPongLocation(origin, origin + (shakeLocation), (actualTime), () =>
                                                                                  {
 
       })));

@@ -11,14 +11,11 @@ public enum LightShadows { None, Hard, Soft }
 public class Renderer : Component {
 	[SerializeField] bool m_Enabled = true;
 	[SerializeField] Material[] m_Materials = new Material[0];
-	// Set once the renderer has made its own copies of its materials.
-	[NonSerialized] bool m_Instanced;
 	public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+	// Gives the renderer its own copy of each material it does not own yet.
 	void Instance() {
-		if (m_Instanced) return;
-		m_Instanced = true;
 		for (int i = 0; i < m_Materials.Length; i++)
-			if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]);
+			if (m_Materials[i] != null && m_Materials[i].owner != this) m_Materials[i] = new Material(m_Materials[i]) { owner = this };
 	}
 	static Material[] Copy(Material[] a) => a == null ? new Material[0] : (Material[])a.Clone();
 	void SetFirst(Material m) {
@@ -70,6 +67,7 @@ public class Shader : Object {
 }
 
 public class Material : Object {
+	[NonSerialized] internal Renderer owner;
 	readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 	readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 	public Shader shader;
