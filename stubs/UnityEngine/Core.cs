@@ -77,7 +77,6 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value) {
 			active = value;
@@ -128,7 +127,6 @@ namespace UnityEngine {
 		public Transform transform { get { return m_GameObject.transform; } }
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_GameObject.tag == t; }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 	}
@@ -152,12 +150,6 @@ namespace UnityEngine {
 			EngineLoop.Step(c);
 			return c;
 		}
-
-		public void StopAllCoroutines() {
-			foreach (Coroutine c in EngineLoop.coroutines)
-				if (c.owner == this)
-					c.done = true;
-		}
 	}
 
 	public class YieldInstruction {}
@@ -176,9 +168,7 @@ namespace UnityEngine {
 		internal int lastFrame;
 	}
 
-	public class AsyncOperation : YieldInstruction {
-		public bool isDone { get; internal set; }
-	}
+	public class AsyncOperation : YieldInstruction {}
 
 	public class Transform : Component {
 		[NonSerialized] internal Transform m_Parent;
@@ -309,7 +299,7 @@ namespace UnityEngine {
 		}
 
 		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
 
 	// Stand-in for the player's loop: the host calls RunFrame once a frame.
@@ -499,7 +489,7 @@ namespace UnityEngine {
 		static IEnumerable<FieldInfo> SerializedFields(Type type) {
 			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))
+					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))
 						yield return f;
 		}
 

@@ -2,26 +2,22 @@
 using System;
 using System.Collections.Generic;
 
-namespace UnityEngine;
+namespace UnityEngine {
+	public class Animator : Behaviour {
+		[NonSerialized] Dictionary<string, int> m_Integers = new Dictionary<string, int>();
+		public void SetInteger(string name, int value) => m_Integers[name] = value;
+	}
 
-public class Animator : Behaviour {
-	[NonSerialized] Dictionary<string, int> m_Integers = new Dictionary<string, int>();
-	public void SetInteger(string name, int value) => m_Integers[name] = value;
-	public int GetInteger(string name) => m_Integers.TryGetValue(name, out int v) ? v : 0;
-}
+	public class ParticleSystem : Component {
+		[NonSerialized] bool m_Playing;
+		public bool isPlaying => m_Playing;
+		public void Play() { m_Playing = true; }
+		public void Stop() { m_Playing = false; }
+	}
 
-public class ParticleSystem : Component {
-	[NonSerialized] bool m_Playing;
-	public bool isPlaying => m_Playing;
-	public void Play() { m_Playing = true; }
-	public void Stop() { m_Playing = false; }
-}
-
-public class AudioSource : Behaviour {
-	// Every source played, in order; the host program reads and clears it.
-	public static List<AudioSource> heard = new List<AudioSource>();
-	[NonSerialized] bool m_Playing;
-	public bool isPlaying => m_Playing;
-	public void Play() { m_Playing = true; heard.Add(this); }
-	public void Stop() { m_Playing = false; }
+	public class AudioSource : Behaviour {
+		// Every source played, in order; the host program reads and clears it.
+		public static List<AudioSource> heard = new List<AudioSource>();
+		public void Play() { heard.Add(this); }
+	}
 }

@@ -33,14 +33,12 @@ namespace UnityEngine.Events {
 	[Serializable] public class UnityEvent {
 		[NonSerialized] List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
 	}
 
 	[Serializable] public abstract class UnityEvent<T0> {
 		[NonSerialized] List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
 	}
 }
@@ -62,8 +60,6 @@ namespace UnityEngine.EventSystems {
 	public class PointerEventData : BaseEventData {
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) {}
 		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
 	}
 
 	public struct RaycastResult {
@@ -72,11 +68,12 @@ namespace UnityEngine.EventSystems {
 
 	public class EventSystem : UIBehaviour {
 		static EventSystem s_Current;
-		[SerializeField] int m_DragThreshold = 10;
+		const int pixelDragThreshold = 10;
 		[NonSerialized] Dictionary<int, Finger> fingers = new Dictionary<int, Finger>();
 
 		class Finger {
 			public PointerEventData data;
+			public Vector2 pressPosition;
 			public GameObject drag;
 			public Button click;
 			public bool dragging;
@@ -84,10 +81,7 @@ namespace UnityEngine.EventSystems {
 
 		public static EventSystem current {
 			get { return s_Current ? s_Current : (s_Current = FindObjectOfType<EventSystem>()); }
-			set { s_Current = value; }
 		}
-
-		public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
 
 		// Topmost first: later in hierarchy order is drawn later, so on top.
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) {
@@ -140,7 +134,7 @@ namespace UnityEngine.EventSystems {
 				Touch touch = Input.GetTouch(i);
 				Finger f;
 				if (touch.phase == TouchPhase.Began) {
-					f = fingers[touch.fingerId] = new Finger { data = new PointerEventData(this) { position = touch.position, pressPosition = touch.position } };
+					f = fingers[touch.fingerId] = new Finger { data = new PointerEventData(this) { position = touch.position }, pressPosition = touch.position };
 					GameObject pressed = FirstHit(touch.position);
 					f.click = ClickTarget(pressed);
 					f.drag = Handler<IDragHandler>(pressed);
@@ -148,10 +142,9 @@ namespace UnityEngine.EventSystems {
 				}
 				if (!fingers.TryGetValue(touch.fingerId, out f))
 					continue;
-				f.data.delta = touch.position - f.data.position;
 				f.data.position = touch.position;
 				if (touch.phase == TouchPhase.Moved && f.drag) {
-					if (!f.dragging && (touch.position - f.data.pressPosition).magnitude >= pixelDragThreshold) {
+					if (!f.dragging && (touch.position - f.pressPosition).magnitude >= pixelDragThreshold) {
 						f.dragging = true;
 						f.click = null;
 						foreach (IBeginDragHandler h in Handlers<IBeginDragHandler>(f.drag))
@@ -209,9 +202,7 @@ namespace UnityEngine.UI {
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler {
 		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> {}
 		[SerializeField] RectTransform m_Content;
-		[SerializeField] bool m_Horizontal = true;
-		[SerializeField] bool m_Inertia = true;
-		[SerializeField] float m_DecelerationRate = 0.135f;
+		const float decelerationRate = 0.135f;
 		[SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 		[NonSerialized] Vector2 m_Velocity;
 		[NonSerialized] bool m_Dragging, m_HasPrev;
@@ -219,19 +210,16 @@ namespace UnityEngine.UI {
 		[NonSerialized] Vector3 m_PrevPosition;
 
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-		public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-		public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
-		public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+		public Vector2 velocity { get { return m_Velocity; } }
+		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } }
 
 		Rect view { get { RectTransform rt = transform as RectTransform; return rt != null ? rt.rect : new Rect(); } }
-		float contentWidth { get { return m_Content.rect.width * m_Content.localScale.x; } }
-		float ContentLeft(float x) { return x + m_Content.rect.xMin * m_Content.localScale.x; }
+		float contentWidth { get { return m_Content.rect.width; } }
+		float ContentLeft(float x) { return x + m_Content.rect.xMin; }
 		// The content's x that shows the given normalized position.
 		float ContentX(float value) {
 			float free = contentWidth - view.width;
-			return view.xMin - (free > 0 ? value * free : 0) - m_Content.rect.xMin * m_Content.localScale.x;
+			return view.xMin - (free > 0 ? value * free : 0) - m_Content.rect.xMin;
 		}
 
 		public float horizontalNormalizedPosition {
@@ -258,8 +246,6 @@ namespace UnityEngine.UI {
 			return clamped;
 		}
 
-		float Scale { get { float s = transform.lossyScale.x; return s != 0 ? s : 1; } }
-
 		public void OnBeginDrag(PointerEventData eventData) {
 			if (!IsActive() || !m_Content)
 				return;
@@ -269,9 +255,9 @@ namespace UnityEngine.UI {
 		}
 
 		public void OnDrag(PointerEventData eventData) {
-			if (!m_Dragging || !IsActive() || !m_Content || !m_Horizontal)
+			if (!m_Dragging || !IsActive() || !m_Content)
 				return;
-			float x = m_ContentStartX + (eventData.position.x - m_PointerStartX) / Scale;
+			float x = m_ContentStartX + eventData.position.x - m_PointerStartX;
 			Clamp(ref x);
 			SetContentX(x);
 		}
@@ -295,18 +281,15 @@ namespace UnityEngine.UI {
 				Remember();
 			float dt = Time.deltaTime;
 			if (!m_Dragging && m_Velocity != Vector2.zero) {
-				if (m_Inertia) {
-					m_Velocity *= Mathf.Pow(m_DecelerationRate, dt);
-					if (m_Velocity.magnitude < 1)
-						m_Velocity = Vector2.zero;
-					float x = m_Content.localPosition.x + m_Velocity.x * dt;
-					if (Clamp(ref x))
-						m_Velocity = Vector2.zero;
-					SetContentX(x);
-				} else
+				m_Velocity *= Mathf.Pow(decelerationRate, dt);
+				if (m_Velocity.magnitude < 1)
 					m_Velocity = Vector2.zero;
+				float x = m_Content.localPosition.x + m_Velocity.x * dt;
+				if (Clamp(ref x))
+					m_Velocity = Vector2.zero;
+				SetContentX(x);
 			}
-			if (m_Dragging && m_Inertia && dt > 0)
+			if (m_Dragging && dt > 0)
 				m_Velocity = Vector2.Lerp(m_Velocity, new Vector2((m_Content.localPosition.x - m_PrevPosition.x) / dt, 0), dt * 10);
 			if (m_Content.localPosition != m_PrevPosition) {
 				m_OnValueChanged.Invoke(new Vector2(horizontalNormalizedPosition, 0));
@@ -322,7 +305,6 @@ namespace UnityEngine.UI {
 	public struct UIVertex {
 		public Vector3 position;
 		public Color32 color;
-		public static UIVertex simpleVert = new UIVertex { position = Vector3.zero, color = new Color32(255, 255, 255, 255) };
 	}
 
 	// The vertices and triangle indices of a UI mesh, as the UI renderer fills them.
@@ -330,7 +312,6 @@ namespace UnityEngine.UI {
 		List<UIVertex> verts = new List<UIVertex>();
 		List<int> indices = new List<int>();
 		public int currentVertCount { get { return verts.Count; } }
-		public void AddVert(UIVertex v) { verts.Add(v); }
 		public void AddVert(Vector3 position, Color32 color, Vector2 uv0) { verts.Add(new UIVertex { position = position, color = color }); }
 		public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
 		public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = verts[i]; }
