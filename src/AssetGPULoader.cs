@@ -16,6 +16,10 @@ public class AssetGPULoader : MonoBehaviour {
 
 	}
 
+	private void OnDestroy() {
+		_rt.Release();
+	}
+
 	public void PreLoadObject(GameObject obj) {
 		SnapshotObject(obj);
 	}
@@ -31,6 +35,7 @@ public class AssetGPULoader : MonoBehaviour {
     activeCamera.transform.position = pos;
 
     activeCamera.transform.LookAt(obj.transform.position);
+        activeCamera.targetTexture = _rt;
         activeCamera.Render();
 
 	RenderTexture.active = _rt;

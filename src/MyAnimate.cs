@@ -135,7 +135,7 @@ public class MyAnimate : MonoBehaviour
 
 		Button button = gameObject.GetComponent<Button>();
 
-		if (button)
+		if (button && gameObject.activeInHierarchy)
 		{
 			// Taps are blocked for 0.25 seconds, matching the SmoothDamp smoothing time.
 			button.interactable = false;

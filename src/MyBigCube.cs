@@ -72,7 +72,7 @@ public class MyBigCube : MonoBehaviour
             Vector3 explosionPoint = transform.localPosition + MyRandomVectorFloat(0.5f);
 
             Rigidbody rigi = cube.GetComponent<Rigidbody>();
-            rigi.AddExplosionForce(explosionForce, explosionPoint, upwardsForce);
+            rigi.AddExplosionForce(explosionForce, explosionPoint, 0, upwardsForce);
             rigi.AddTorque(torque);
         }
 
@@ -87,7 +87,7 @@ public class MyBigCube : MonoBehaviour
             Vector3 explosionPoint = transform.localPosition + MyRandomVectorFloat(0.5f);
 
             Rigidbody rigi = miniCube.GetComponent<Rigidbody>();
-            rigi.AddExplosionForce(explosionForce, explosionPoint, upwardsForce);
+            rigi.AddExplosionForce(explosionForce, explosionPoint, 0, upwardsForce);
             rigi.AddTorque(torque);
         }
     }
@@ -117,7 +117,7 @@ public class MyBigCube : MonoBehaviour
     {
         range = 2;
         Vector3 vector = Vector3.zero;
-        int num = UnityEngine.Random.Range(0, 2);
+        int num = UnityEngine.Random.Range(0, 3);
         if (num == 0)
         {
             vector = new Vector3(0, MyRandomNumber(range * 2, true), MyRandomNumber(range, true));

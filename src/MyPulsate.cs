@@ -9,7 +9,6 @@ public class MyPulsate : MonoBehaviour {
   {
     float duration = 1.5f;
     float progress = Mathf.PingPong(Time.time, duration) / duration;
-    progress = 1;
 
     float scale = Mathf.Lerp(1, 1.2f, progress);
     transform.localScale = new Vector3(scale, scale, scale);

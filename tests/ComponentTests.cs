@@ -295,15 +295,21 @@ public class ComponentTests {
 	}
 
 	[Fact]
-	public void J23_PulsateScalesTextAndMakesItOpaque() {
+	public void J23_PulsateBreathesTextScaleAndAlphaTogether() {
 		Text text = null;
 		Game.StartScene(() => {
 			text = new GameObject("Pulse", typeof(RectTransform), typeof(Text), typeof(MyPulsate)).GetComponent<Text>();
 			text.color = new Color(0.2f, 0.4f, 0.6f, 0.3f);
 		});
-		UnityPlayer.Frame();
-		Near(new Vector3(1.2f, 1.2f, 1.2f), text.transform.localScale, 1e-5f);
-		Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 1), text.color);
+		float smallest = 2, largest = 0;
+		for (int frame = 0; frame < 180; frame++) {
+			UnityPlayer.Frame();
+			float scale = text.transform.localScale.x;
+			Assert.True(Mathf.Abs(text.color.a - (scale - 1) / 0.2f) < 1e-3f && text.color.r == 0.2f, "frame " + frame);
+			smallest = Mathf.Min(smallest, scale);
+			largest = Mathf.Max(largest, scale);
+		}
+		Assert.True(smallest < 1.01f && largest > 1.19f, smallest + " to " + largest);
 	}
 
 	[Fact]

@@ -21,11 +21,12 @@ namespace UnityEngine {
 		// Radians per second, world space.
 		public Vector3 angularVelocity { get => m_AngularVelocity; set => m_AngularVelocity = value; }
 		// ForceMode.Force for one physics step on a mass of 1; falls off linearly to zero at the radius (full force when the radius is 0).
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) {
-			Vector3 d = transform.position - explosionPosition;
-			float dist = d.magnitude;
+		// The direction is taken from the centre lowered by upwardsModifier, which lifts the body; the falloff keeps the true distance.
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) {
+			float dist = (transform.position - explosionPosition).magnitude;
 			if (explosionRadius > 0 && dist > explosionRadius) return;
 			float falloff = explosionRadius > 0 ? 1f - dist / explosionRadius : 1f;
+			Vector3 d = transform.position - (explosionPosition - new Vector3(0, upwardsModifier, 0));
 			m_Velocity += d.normalized * (explosionForce * falloff * Time.fixedDeltaTime);
 		}
 		public void AddTorque(Vector3 torque) { m_AngularVelocity += torque * Time.fixedDeltaTime; }

@@ -119,6 +119,7 @@ namespace UnityEngine {
 		public int depth;
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
 		public bool Create() { return true; }
+		public void Release() { }
 	}
 
 	public class Sprite : Object { }
