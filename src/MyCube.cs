@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using MovementEffects;
 using UnityEngine;
 
-using Input = MyInput;
-using Debug = UnityEngine.Debug;
 using Random = UnityEngine.Random;
 
 public class MyCube : Singleton<MyCube> {
@@ -144,7 +142,7 @@ public class MyCube : Singleton<MyCube> {
 		myBigCube.MyChangeMaterial(player);
 	}
 
-	void Handle_MyDelegate_HandleInput(Input input, Input.MyLocation location) {
+	void Handle_MyDelegate_HandleInput(MyInput input, MyInput.MyLocation location) {
 		if (myGameStatus == MyGameStatus.Playing)	{
 			// Swipe control
 			if (input.MyInputIs_SwipeUp(location))
@@ -208,29 +206,29 @@ public class MyCube : Singleton<MyCube> {
 	public Vector3 MyPositionFor(MyPosition position) {
 		// Both heights interpolate on where the cube size sits between 5 and 12: a size 8 cube
 		// gives a factor of (8-5)/7, about 0.43.
-		float d = Mathf.Lerp(myVerticalDistanceMinimum, myVerticalDistanceMaximum, (mySize_Cube - cubeMin) / (cubeMax - cubeMin));
-		float e = Mathf.Lerp(myVerticalDistancePuzzleMinimum, myVerticalDistancePuzzleMaximum, (mySize_Cube - cubeMin) / (cubeMax - cubeMin));
+		float verticalDistance = Mathf.Lerp(myVerticalDistanceMinimum, myVerticalDistanceMaximum, (mySize_Cube - cubeMin) / (cubeMax - cubeMin));
+		float verticalDistancePuzzle = Mathf.Lerp(myVerticalDistancePuzzleMinimum, myVerticalDistancePuzzleMaximum, (mySize_Cube - cubeMin) / (cubeMax - cubeMin));
 		// Puts the piece one full piece width beyond the cube's near face, e.g. cube 5 and piece 3
 		// give a z of -5.5.
-		float dAdjust = mySize_Cube / 2.0f + myPuzzle.mySize_PuzzlePiece;
+		float puzzleInFront = mySize_Cube / 2.0f + myPuzzle.mySize_PuzzlePiece;
 		// Puts the piece half its width inside the near face, e.g. cube 5 and piece 3 give a z of
 		// -1, so it sits in the hole.
-		float eAdjust = mySize_Cube / 2.0f - myPuzzle.mySize_PuzzlePiece / 2;
+		float puzzleInHole = mySize_Cube / 2.0f - myPuzzle.mySize_PuzzlePiece / 2;
 
 		switch (position) {
 		case MyPosition.Puzzle_0:
 			return (new Vector3(0.0f, 0.0f, 0.0f));
 		case MyPosition.Puzzle_1:
-			return (new Vector3(0.0f, 0.0f, -dAdjust));
+			return (new Vector3(0.0f, 0.0f, -puzzleInFront));
 		case MyPosition.Puzzle_2:
-			return (new Vector3(0.0f, -e, -dAdjust));
+			return (new Vector3(0.0f, -verticalDistancePuzzle, -puzzleInFront));
 		case MyPosition.Puzzle_3:
-			return (new Vector3(0.0f, -e, -eAdjust));
+			return (new Vector3(0.0f, -verticalDistancePuzzle, -puzzleInHole));
 
 		case MyPosition.Cube_0:
 			return (new Vector3(0.0f, 0.0f, 0.0f));
 		case MyPosition.Cube_1:
-			return (new Vector3(0.0f, d, 0.0f));
+			return (new Vector3(0.0f, verticalDistance, 0.0f));
 
 		default:
 			break;
@@ -569,21 +567,21 @@ public class MyCube : Singleton<MyCube> {
 	}
 
 	public void MyMinLevel() {
-		MyUpdateLevel(5);
+		MyUpdateLevel(cubeMin);
 	}
 
 	public void MyMaxLevel() {
-		MyUpdateLevel(12);
+		MyUpdateLevel(cubeMax);
 	}
 
 	public void MyUpdateLevel(float cubeSize) {
 		//If too small
-		if (cubeSize < 5)
-			cubeSize = 5;
+		if (cubeSize < cubeMin)
+			cubeSize = cubeMin;
 
 		//If too large
-		if (cubeSize > 12)
-			cubeSize = 12;
+		if (cubeSize > cubeMax)
+			cubeSize = cubeMax;
 
 		//Update Camera Distance
 		myCameraMoveDuration = 0;
