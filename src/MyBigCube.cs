@@ -590,9 +590,9 @@ public class MyBigCube : MonoBehaviour
             {
                 var miniCube = faceSection.GetComponent<MyMiniCube>();
 
-                var cubelocation = MyCubeLocationForFrontFaceRotation(frontFaceRotation, miniCube.myXY);
-                int row = (int)puzzle.MyPuzzleLocationForCubeLocation(cubelocation).x;
-                int column = (int)puzzle.MyPuzzleLocationForCubeLocation(cubelocation).y;
+                var cubeLocation = MyCubeLocationForFrontFaceRotation(frontFaceRotation, miniCube.myXY);
+                int row = (int)puzzle.MyPuzzleLocationForCubeLocation(cubeLocation).x;
+                int column = (int)puzzle.MyPuzzleLocationForCubeLocation(cubeLocation).y;
 
 
                 bool withinRange_x = row >= 0 && row < puzzle.mySize_PuzzlePiece;
@@ -767,13 +767,13 @@ public class MyBigCube : MonoBehaviour
 
         var cubeSize = myCube.mySize_Cube;
 
-        foreach (var cube2 in myMiniCubes_All)
+        foreach (var cube in myMiniCubes_All)
         {
 
-            MyMiniCube cube = cube2.GetComponent<MyMiniCube>();
+            MyMiniCube miniCube = cube.GetComponent<MyMiniCube>();
 
-            Vector3 location = cube.myOriginalLocation;
-            Vector3 location_o = location;
+            Vector3 location = miniCube.myOriginalLocation;
+            Vector3 startLocation = location;
 
             // Half the span of the grid, rounded to one decimal to match rounded coordinates. Size
             // 5 gives 2.0.
@@ -785,17 +785,17 @@ public class MyBigCube : MonoBehaviour
             // axis.
             if (Math.Round(location.z, 1) == offset)
             {
-                location_o.z -= faceLengthRatio;
+                startLocation.z -= faceLengthRatio;
                 looseEnd++;
             }
             if (Math.Round(location.x, 1) == offset)
             {
-                location_o.x -= faceLengthRatio;
+                startLocation.x -= faceLengthRatio;
                 looseEnd++;
             }
             if (Math.Round(location.y, 1) == offset)
             {
-                location_o.y -= faceLengthRatio;
+                startLocation.y -= faceLengthRatio;
                 looseEnd++;
             }
 
@@ -803,20 +803,20 @@ public class MyBigCube : MonoBehaviour
             // 0.7.
             if (looseEnd == 1)
             {
-                location_o *= 0.9f;
+                startLocation *= 0.9f;
             }
             if (looseEnd == 2)
             {
-                location_o *= 0.8f;
+                startLocation *= 0.8f;
             }
             if (looseEnd == 3)
             {
-                location_o *= 0.7f;
+                startLocation *= 0.7f;
             }
-            cube2.transform.localPosition = location_o;
+            cube.transform.localPosition = startLocation;
 
             // Every cube then moves back to its original location over 5 seconds.
-            cube.mySmoothMove.MyMove(location, 5, () =>
+            miniCube.mySmoothMove.MyMove(location, 5, () =>
             {
                 numRoutines--;
             });
@@ -843,46 +843,46 @@ public class MyBigCube : MonoBehaviour
 
                     // Centres the grid on the origin. With size 4, each axis runs from -1.5 to
                     // 1.5.
-                    var v3 = new Vector3(i - (cubeSize - 1f) / 2f, j - (cubeSize - 1f) / 2f, k - (cubeSize - 1f) / 2f);
-                    float mySize = myCube.mySize_Cube - 1;
+                    var position = new Vector3(i - (cubeSize - 1f) / 2f, j - (cubeSize - 1f) / 2f, k - (cubeSize - 1f) / 2f);
+                    float maxIndex = myCube.mySize_Cube - 1;
                     bool isCorner = false;
                     // This is true whenever any two of i, j and k lie on the boundary (0 or
                     // size-1). So every edge cube counts as a corner, not just the eight vertices.
                     if ((k == 0 && i == 0) ||
-                        (k == 0 && i == mySize) ||
+                        (k == 0 && i == maxIndex) ||
                         (k == 0 && j == 0) ||
-                        (k == 0 && j == mySize) ||
-                        (k == mySize && i == 0) ||
-                        (k == mySize && i == mySize) ||
-                        (k == mySize && j == 0) ||
-                        (k == mySize && j == mySize) ||
+                        (k == 0 && j == maxIndex) ||
+                        (k == maxIndex && i == 0) ||
+                        (k == maxIndex && i == maxIndex) ||
+                        (k == maxIndex && j == 0) ||
+                        (k == maxIndex && j == maxIndex) ||
                         (i == 0 && k == 0) ||
-                        (i == 0 && k == mySize) ||
+                        (i == 0 && k == maxIndex) ||
                         (i == 0 && j == 0) ||
-                        (i == 0 && j == mySize) ||
-                        (i == mySize && k == 0) ||
-                        (i == mySize && k == mySize) ||
-                        (i == mySize && j == 0) ||
-                        (i == mySize && j == mySize) ||
+                        (i == 0 && j == maxIndex) ||
+                        (i == maxIndex && k == 0) ||
+                        (i == maxIndex && k == maxIndex) ||
+                        (i == maxIndex && j == 0) ||
+                        (i == maxIndex && j == maxIndex) ||
                         (j == 0 && k == 0) ||
-                        (j == 0 && k == mySize) ||
+                        (j == 0 && k == maxIndex) ||
                         (j == 0 && i == 0) ||
-                        (j == 0 && i == mySize) ||
-                        (j == mySize && k == 0) ||
-                        (j == mySize && k == mySize) ||
-                        (j == mySize && i == 0) ||
-                        (j == mySize && i == mySize))
+                        (j == 0 && i == maxIndex) ||
+                        (j == maxIndex && k == 0) ||
+                        (j == maxIndex && k == maxIndex) ||
+                        (j == maxIndex && i == 0) ||
+                        (j == maxIndex && i == maxIndex))
                         isCorner = true;
 
                     // Cubes with exactly one boundary coordinate are kept here only when
                     // myFaceSameAsCorner is set. Otherwise MyMakeFaces builds separate face cubes.
-                    bool isFace = !isCorner && (i == 0 || j == 0 || k == 0 || i == mySize || j == mySize || k == mySize);
+                    bool isFace = !isCorner && (i == 0 || j == 0 || k == 0 || i == maxIndex || j == maxIndex || k == maxIndex);
                     if (!myFaceSameAsCorner)
                         isFace = false;
 
                     if (isFace || isCorner)
                     {
-                        GameObject newOBJ = (GameObject)Instantiate(prefab, v3, Quaternion.identity);
+                        GameObject newOBJ = (GameObject)Instantiate(prefab, position, Quaternion.identity);
                         MyMiniCube miniCube = newOBJ.AddComponent<MyMiniCube>();
                         myMiniCubes_All.Add(newOBJ);
                         if (isCorner)
@@ -894,7 +894,7 @@ public class MyBigCube : MonoBehaviour
                         {
                             myMiniCubes_Face.Add(newOBJ);
                             float opp_i = (cubeSize - 1) - i;
-                            float opp_j = (cubeSize - 1) - k;
+                            float opp_k = (cubeSize - 1) - k;
                             // A cube on one face matches exactly one of these checks, because edge
                             // cubes never reach this branch.
                             if (k == 0)
@@ -903,7 +903,7 @@ public class MyBigCube : MonoBehaviour
                                 newOBJ.transform.parent = myCubes_Front.transform;
                                 miniCube.myXY = new Vector2(i, j);
                             }
-                            if (k == mySize)
+                            if (k == maxIndex)
                             {
                                 myMiniCubes_Back.Add(newOBJ);
                                 newOBJ.transform.parent = myCubes_Back.transform;
@@ -913,9 +913,9 @@ public class MyBigCube : MonoBehaviour
                             {
                                 myMiniCubes_Left.Add(newOBJ);
                                 newOBJ.transform.parent = myCubes_Left.transform;
-                                miniCube.myXY = new Vector2(opp_j, j);
+                                miniCube.myXY = new Vector2(opp_k, j);
                             }
-                            if (i == mySize)
+                            if (i == maxIndex)
                             {
                                 myMiniCubes_Right.Add(newOBJ);
                                 newOBJ.transform.parent = myCubes_Right.transform;
@@ -925,9 +925,9 @@ public class MyBigCube : MonoBehaviour
                             {
                                 myMiniCubes_Bottom.Add(newOBJ);
                                 newOBJ.transform.parent = myCubes_Bottom.transform;
-                                miniCube.myXY = new Vector2(i, opp_j);
+                                miniCube.myXY = new Vector2(i, opp_k);
                             }
-                            if (j == mySize)
+                            if (j == maxIndex)
                             {
                                 myMiniCubes_Top.Add(newOBJ);
                                 newOBJ.transform.parent = myCubes_Top.transform;
@@ -939,10 +939,10 @@ public class MyBigCube : MonoBehaviour
                         newOBJ.transform.Rotate(-90, 180, 0);
 
                         miniCube.mySmoothMove = newOBJ.AddComponent<MySmoothMove>();
-                        miniCube.myOriginalLocation = v3;
-                        miniCube.myLocation = v3;
+                        miniCube.myOriginalLocation = position;
+                        miniCube.myLocation = position;
                         miniCube.myRotation = newOBJ.transform.localRotation;
-                        newOBJ.transform.localPosition = v3;
+                        newOBJ.transform.localPosition = position;
                         miniCube.myIsCorner = isCorner;
                         if (isFace)
                         {
@@ -955,18 +955,18 @@ public class MyBigCube : MonoBehaviour
                                 moveDirection.y = -1;
                             if (k == 0)
                                 moveDirection.z = -1;
-                            if (i == mySize)
+                            if (i == maxIndex)
                                 moveDirection.x = 1;
-                            if (j == mySize)
+                            if (j == maxIndex)
                                 moveDirection.y = 1;
-                            if (k == mySize)
+                            if (k == maxIndex)
                                 moveDirection.z = 1;
                             miniCube.myMoveDirection = moveDirection;
                         }
 
-                        miniCube.myOriginalLocation = v3;
-                        miniCube.myLocation = v3;
-                        newOBJ.transform.localPosition = v3;
+                        miniCube.myOriginalLocation = position;
+                        miniCube.myLocation = position;
+                        newOBJ.transform.localPosition = position;
                         // The integer grid index, used by MyChangeMaterial for tile offsets.
                         miniCube.myXYZ = new Vector3(i, j, k);
                     }
@@ -981,13 +981,13 @@ public class MyBigCube : MonoBehaviour
         rotate += new Vector3(-90, 180, 0);
         // Only interior positions 1 to size-2 are built, giving (size-2) squared cubes per face.
         // Size 5 gives 9.
-        for (float y = cubeSize, j = 1; j < y - 1; j++)
+        for (float j = 1; j < cubeSize - 1; j++)
         {
             for (float i = 1; i < cubeSize - 1; i++)
             {
                 // Lays the grid in the face plane, centred on the origin, along the given X and Y
                 // axes.
-                var vector_3 = (i - ((cubeSize - 1f) / 2f)) * vectorX + (j - ((cubeSize - 1f) / 2f)) * vectorY;
+                var position = (i - ((cubeSize - 1f) / 2f)) * vectorX + (j - ((cubeSize - 1f) / 2f)) * vectorY;
 
                 GameObject go;
                 bool isCorner = false;
@@ -996,17 +996,17 @@ public class MyBigCube : MonoBehaviour
                 myMiniCubes_All.Add(go);
                 faces.Add(go);
                 // Pushes the grid out to the face plane, plus 0.001 further outward.
-                vector_3 += (moveDirection) * (myCube.mySize_Cube - 1f) / 2f;
-                vector_3 += (moveDirection) * 0.001f;
+                position += (moveDirection) * (myCube.mySize_Cube - 1f) / 2f;
+                position += (moveDirection) * 0.001f;
                 MyMiniCube miniCube = go.AddComponent<MyMiniCube>();
                 miniCube.myIsCorner = isCorner;
                 miniCube.myMoveDirection = moveDirection;
                 miniCube.mySmoothMove = go.AddComponent<MySmoothMove>();
 
                 go.transform.parent = parent.transform;
-                miniCube.myOriginalLocation = vector_3;
-                miniCube.myLocation = vector_3;
-                go.transform.localPosition = vector_3;
+                miniCube.myOriginalLocation = position;
+                miniCube.myLocation = position;
+                go.transform.localPosition = position;
                 miniCube.myXY = new Vector2(i, j);
                 myMiniCubes_Face.Add(go);
                 miniCube.myRotation = go.transform.localRotation;
@@ -1032,15 +1032,15 @@ public class MyBigCube : MonoBehaviour
         var centerColor = 150;
         // The hue goes from 150 degrees at percent 0 to 0 at percent 1. A percent of 0.5 gives 75
         // degrees.
-        var color = Mathf.Lerp(centerColor / 360f, 0, percent);
-        var color_c = Color.HSVToRGB(color, 0.5f, 1);
+        var hue = Mathf.Lerp(centerColor / 360f, 0, percent);
+        var color = Color.HSVToRGB(hue, 0.5f, 1);
         // The emission uses full saturation, with myEmission as brightness and HDR enabled.
-        var color_e = Color.HSVToRGB(color, 1, myEmission, true);
+        var emissionColor = Color.HSVToRGB(hue, 1, myEmission, true);
         // Renderer.material gives this renderer its own material instance, so only this light is
         // tinted.
         var mat = myLight.GetComponent<Renderer>().material;
-        mat.color = color_c;
-        mat.SetColor("_EmissionColor", color_e);
+        mat.color = color;
+        mat.SetColor("_EmissionColor", emissionColor);
     }
 
     public Material myMaterial;
