@@ -149,7 +149,7 @@ public class MyPuzzlePiece : MonoBehaviour
         {
             int numOfCubesOnATypicalSide = size;
 
-            int maxCubesInPuzzle = (int)Mathf.Pow((float)size, 3);
+            int maxCubesInPuzzle = (int)Mathf.Pow(size, 3);
 
             // Min(size, size³) is just size for size ≥ 1, so the count is size × myComplexity;
             // size 3 with complexity 2 gives 6 blocks. It must not exceed size³, or emptySpots
@@ -229,7 +229,7 @@ public class MyPuzzlePiece : MonoBehaviour
 
         RaycastHit hit;
 
-        Vector3 moveIt = transform.position;
+        Vector3 piecePosition = transform.position;
         for (int y = 0; y < mySize_PuzzlePiece; y++)
         {
             for (int x = 0; x < mySize_PuzzlePiece; x++)
@@ -238,7 +238,7 @@ public class MyPuzzlePiece : MonoBehaviour
                 // Each ray starts 50 units in front of the piece's world position and travels 100
                 // units along world +Z. Only the piece's rotation changes the shadow, and any
                 // collider on the ray counts as a hit.
-                Ray ray = new Ray(new Vector3(x - (mySize_PuzzlePiece - 1) / 2.0f, y - (mySize_PuzzlePiece - 1) / 2.0f, -50) + moveIt, new Vector3(0, 0, 1));
+                Ray ray = new Ray(new Vector3(x - (mySize_PuzzlePiece - 1) / 2.0f, y - (mySize_PuzzlePiece - 1) / 2.0f, -50) + piecePosition, new Vector3(0, 0, 1));
                 bool hitSomething = Physics.Raycast(ray, out hit, 100.0f);
                 if (hitSomething)
                 {
@@ -333,7 +333,7 @@ public class MyPuzzlePiece : MonoBehaviour
     {
         // Offset between the centred cube grid and puzzle grid: cube 5 and piece 3 give 1, so cube
         // cell (1,1) maps to (0,0). Integer division makes cube 6 with piece 3 also give 1.
-        int epg = ((int)myCube.mySize_Cube - (int)mySize_PuzzlePiece) / 2;
-        return new Vector2(cubeLocation.x - epg, cubeLocation.y - epg);
+        int gridOffset = ((int)myCube.mySize_Cube - (int)mySize_PuzzlePiece) / 2;
+        return new Vector2(cubeLocation.x - gridOffset, cubeLocation.y - gridOffset);
     }
 }

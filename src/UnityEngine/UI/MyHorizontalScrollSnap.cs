@@ -68,7 +68,7 @@ namespace UnityEngine.UI {
 				myPositions.Add(myContent.localPosition);
 			}
 			float startWithScreen = 0;
-			myScrollRect.horizontalNormalizedPosition = (float)startWithScreen/(float)(myNumberOfScreens-1);
+			myScrollRect.horizontalNormalizedPosition = startWithScreen/(myNumberOfScreens-1);
 		}
 
 		void MyGetTouchedObject() {
@@ -96,17 +96,17 @@ namespace UnityEngine.UI {
 					GameObject touchedPart = raycastResults[0].gameObject;
 					if (touchedPart != null) {
 						Transform tempTransform = touchedPart.transform;
-						MyBallChoice score = touchedPart.GetComponent<MyBallChoice>();
-						if (score != null) {
-							MyScrollTo(score.myBallNum);
+						MyBallChoice ballChoice = touchedPart.GetComponent<MyBallChoice>();
+						if (ballChoice != null) {
+							MyScrollTo(ballChoice.myBallNum);
 						} else {
 							// Walks up the parents so a tap on a child of a ball choice still
 							// picks that ball.
 							while (tempTransform.parent != null) {
 								if (tempTransform.parent.GetComponent<MyBallChoice>()) {
-									score = tempTransform.parent.GetComponent<MyBallChoice>();
-									if (score != null) {
-										MyScrollTo(score.myBallNum);
+									ballChoice = tempTransform.parent.GetComponent<MyBallChoice>();
+									if (ballChoice != null) {
+										MyScrollTo(ballChoice.myBallNum);
 										break;
 									}
 								}
