@@ -32,7 +32,6 @@ public class MyAnimate : MonoBehaviour
 	private Vector3 myTargetPosition;
 	public MyInOrOut myInOrOutStatus;
 	public MyDirection myDirection;
-	private static System.Action sr;
 
 	private void Awake()
 	{

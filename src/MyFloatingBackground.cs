@@ -26,12 +26,12 @@ public class MyFloatingBackground : MonoBehaviour {
 	/// </summary>
 	public void MyCreateFloatingPlatforms() {
 		for (int i = 0; i < 10; i++) {
-			GameObject newGO1 = (GameObject) Instantiate(Resources.Load("Prefabs/Floating Platform"), new Vector3(0, 0, 0), Quaternion.identity);
+			GameObject newPlatform = (GameObject) Instantiate(Resources.Load("Prefabs/Floating Platform"), new Vector3(0, 0, 0), Quaternion.identity);
 			// Only the first child gets the layer, so the prefab must keep its visible mesh there.
-			newGO1.transform.GetChild(0).gameObject.layer = LayerMask.NameToLayer("Floating Background");
-			myFloatingPlatforms.Add(newGO1);
-			MyFloatingPlatform fp = newGO1.AddComponent<MyFloatingPlatform>();
-			newGO1.transform.parent = transform;
+			newPlatform.transform.GetChild(0).gameObject.layer = LayerMask.NameToLayer("Floating Background");
+			myFloatingPlatforms.Add(newPlatform);
+			MyFloatingPlatform fp = newPlatform.AddComponent<MyFloatingPlatform>();
+			newPlatform.transform.parent = transform;
 			fp.MySetPositionAnywhere();
 		}
 	}

@@ -43,7 +43,7 @@ public class MyGameManager : Singleton<MyGameManager> {
 	private void Update() {
 		myInput.MyUpdateInput();
 		while (myInput.myInputQueue.Count > 0) {
-			MyInput.MyLocation location = myInput.MyGetAndClearFirstQueueItem();
+			MyInput.MyLocation location = myInput.MyGetAndClearLastQueueItem();
 			myDelegate_HandleInput(myInput, location);
 			// After dying, a tap goes back to the intro, where the game is reset.
 			if (myGameStatus == MyGameStatus.Died && myInput.MyInputIs_TouchUp_Anywhere(location))

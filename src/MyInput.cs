@@ -61,8 +61,8 @@ public class MyInput : MonoBehaviour {
 		List<RaycastResult> raycastResults = new List<RaycastResult>();
 		EventSystem.current.RaycastAll(pointer, raycastResults);
 		if (raycastResults.Count > 0) {
-			GameObject test = raycastResults[0].gameObject;
-			if (FindParentWithTag(test, "MyUI") || test.tag == "MyUI") {
+			GameObject hitObject = raycastResults[0].gameObject;
+			if (FindParentWithTag(hitObject, "MyUI") || hitObject.tag == "MyUI") {
 				return true;
 			}
 		}
@@ -166,8 +166,8 @@ public class MyInput : MonoBehaviour {
 
 	// MyInput Functions
 
-	public MyLocation MyGetAndClearFirstQueueItem() {
-		// Pops from the end, so despite the name it returns the newest item (LIFO).
+	public MyLocation MyGetAndClearLastQueueItem() {
+		// Pops from the end, so it returns the newest item (LIFO).
 		if (myInputQueue.Count > 0) {
 			int i = myInputQueue.Count-1;
 			MyLocation item = myInputQueue[i];
@@ -217,8 +217,7 @@ public class MyInput : MonoBehaviour {
 	
 	public bool MyInputIncludes(MyLocation checkLocation, MyLocation compareLocation) {
 		// None is bit 1, so testing against None is true for every value this class produces.
-		bool includes = (checkLocation & compareLocation) != 0;
-		return includes;
+		return (checkLocation & compareLocation) != 0;
 	}
 
 	public bool MyInputIsAnywhere_TouchUp(MyLocation checkLocation) {

@@ -53,8 +53,8 @@ public class MyMiniCube : MonoBehaviour
             Vector3 moveFrom = myLocation;
             float pulsateSpeed = 2;
             float progressTime = Random.Range(pulsateSpeed * 0.5f, pulsateSpeed * 1.5f);
-            float moveForce = 1;
-            float pulsateForce = Random.Range(-moveForce,moveForce);
+            float maxForce = 1;
+            float pulsateForce = Random.Range(-maxForce,maxForce);
             Vector3 moveTo = myMoveDirection * pulsateForce + moveFrom;
             mySmoothMove.MyPingPongLocation(moveFrom,moveTo,progressTime, () => { });
         }
@@ -69,8 +69,8 @@ public class MyMiniCube : MonoBehaviour
             Vector3 moveFrom = myLocation;
             float pulsateSpeed = 1;
             float progressTime = Random.Range(pulsateSpeed * 0.5f, pulsateSpeed * 1.5f);
-            float moveForce = 2;
-            float pulsateForce = Random.Range(-moveForce, moveForce);
+            float maxForce = 2;
+            float pulsateForce = Random.Range(-maxForce, maxForce);
             Vector3 moveTo = myMoveDirection * pulsateForce + moveFrom;
 
             mySmoothMove.MyPingPongLocation(moveFrom, moveTo, progressTime, () =>
