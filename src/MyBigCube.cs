@@ -108,11 +108,6 @@ public class MyBigCube : MonoBehaviour
         else return UnityEngine.Random.Range(-range, range + 1);
     }
 
-    public Vector3 MyRandomVectorInteger_NoZeros(int range)
-    {
-        return MyRandomVectorInteger_NonZero(range);
-    }
-
     public Vector3 MyRandomVectorInteger2_NonZero(int range)
     {
         range = 2;
@@ -156,7 +151,7 @@ public class MyBigCube : MonoBehaviour
         float time = 0.75f;
         // Counts the spin and the bump. onComplete waits until both have called back.
         int numRoutines = 2;
-        Vector3 spinVector = MyRandomVectorInteger_NoZeros(1);
+        Vector3 spinVector = MyRandomVectorInteger_NonZero(1);
 
 
         //spin to destination
